@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Gives this button focus on Start so keyboard or gamepad input has a starting target.
+/// </summary>
+public class ButtonSelectSelf : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        Debug.Log("Selecting self...");
+        Button self = GetComponent<Button>();
+        self.Select();
+        Debug.Log(EventSystem.current.currentSelectedGameObject);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
