@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using VikingCrew.Tools.UI;
-using VikingCrew.Quests;
 using cakeslice;
 
 public class FoodBowl : InteractableObj

@@ -70,9 +70,8 @@ public class Phone: InteractableObj
             }
             if (i < rightStrings.Length) {
                 if (rightStrings[i] != "") {
-                    // Both sides speak from the left anchor; the right side differs only in its
-                    // serious bubble style.
-                    SpeechBubbleManager.Instance.AddSpeechBubble(leftDialogue.transform, rightStrings[i], SpeechBubbleManager.SpeechbubbleType.SERIOUS);
+                    // The right side speaks from the right anchor, in the serious bubble style.
+                    SpeechBubbleManager.Instance.AddSpeechBubble(rightDialogue.transform, rightStrings[i], SpeechBubbleManager.SpeechbubbleType.SERIOUS);
                 }
                 yield return new WaitForSeconds(2.0f);
             }

@@ -50,12 +50,12 @@ public class PickerTarget : MonoBehaviour
         {
             case "food":
                 buddy.WalkToTarget(standPoint);
-                Debug.Log("Distance: " + Distance2D(buddy.transform.position, item.transform.position));
+                Debug.Log("Distance: " + Distance2D(buddy.movementControl.transform.position, item.transform.position));
                 // The check is polled each physics step and never times out if the buddy cannot
                 // reach within 0.7.
-                while (Distance2D(buddy.transform.position, item.transform.position) > 0.7f)
+                while (Distance2D(buddy.movementControl.transform.position, item.transform.position) > 0.7f)
                 {
-                    Debug.Log("Distance: " + Distance2D(buddy.transform.position, item.transform.position));
+                    Debug.Log("Distance: " + Distance2D(buddy.movementControl.transform.position, item.transform.position));
                     yield return new WaitForFixedUpdate();
                     
                 }

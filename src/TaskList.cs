@@ -44,12 +44,13 @@ public class TaskList : MenuControl {
 
     public void SetTask(int taskIndex, string taskText)
     {
-
+        taskToggles[taskIndex].transform.GetChild(1).GetComponent<Text>().text = taskText.Replace(buddyReplacementPattern, PersistentInfo.buddyName);
     }
 
     public void ClearTask(int taskIndex)
     {
-        
+        taskToggles[taskIndex].transform.GetChild(1).GetComponent<Text>().text = "";
+        taskToggles[taskIndex].GetComponent<Toggle>().isOn = false;
     }
 
     private void finalTaskTest()

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine (UnityEngine.Events), not the engine: events keep listeners added in code and call them in order.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    /// <summary>
+    /// A callback with no arguments.
+    /// </summary>
+    public delegate void UnityAction();
+
+    /// <summary>
+    /// A callback with one argument.
+    /// </summary>
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>
+    /// A list of no-argument listeners; Invoke calls those present when it starts.
+    /// </summary>
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.RemoveAll(listener => listener == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction listener in listeners.ToArray())
+            {
+                listener();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A list of one-argument listeners; Invoke calls those present when it starts.
+    /// </summary>
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            listeners.RemoveAll(listener => listener == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> listener in listeners.ToArray())
+            {
+                listener(arg0);
+            }
+        }
+    }
+}
