@@ -43,7 +43,7 @@ namespace Example
                 AudioSource.played += (source, clip) => Console.WriteLine("sound: " + source.name + " plays " + clip.name);
             }
             SceneManager.LoadScene(scene);
-            Run(EngineLoop.FrameSeconds);
+            Run(2 * EngineLoop.FrameSeconds);
         }
 
         /// <summary>Steps the frames, announcing a newly loaded scene.</summary>
@@ -102,7 +102,7 @@ namespace Example
                     break;
                 case "scene":
                     SceneManager.LoadScene((int)Number(argument));
-                    Run(EngineLoop.FrameSeconds);
+                    Run(2 * EngineLoop.FrameSeconds);
                     break;
                 default:
                     Console.WriteLine("commands: click NAME | select NAME | press ACTION | move X Y SECONDS | wait SECONDS | show | scene N");
@@ -218,6 +218,14 @@ namespace Example
             {
                 Console.WriteLine("  keyboard: " + keys);
             }
+            foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.sprite != null && i.color.a >= 0.005f))
+            {
+                Console.WriteLine("  image " + image.name + ": " + image.sprite.name + " " + (image.color.a * 100).ToString("0", CultureInfo.InvariantCulture) + "%");
+            }
+            foreach (VHSPostProcessEffect vhs in UnityEngine.Object.FindObjectsOfType<VHSPostProcessEffect>().Where(v => v.enabled))
+            {
+                Console.WriteLine("  VHS effect on");
+            }
             foreach (TMP_Text text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
             {
                 Console.WriteLine("  text " + text.name + ": " + text.text);
@@ -233,14 +241,20 @@ namespace Example
             {
                 Console.WriteLine("  selected: " + EventSystem.current.currentSelectedGameObject.name);
             }
-            foreach (BuddyMovement dog in UnityEngine.Object.FindObjectsOfType<BuddyMovement>())
+            foreach (BuddyMovement dog in UnityEngine.Object.FindObjectsOfType<BuddyMovement>().Where(d => d.GetComponentInParent<BuddyController>() != null))
             {
                 BuddyHeartBeat heart = dog.GetComponentInParent<BuddyController>().GetComponentInChildren<BuddyHeartBeat>();
                 Console.WriteLine("  dog " + dog.name + ": " + Pose(dog.buddyAnimator) + " at " + Flat(dog.transform.position) + ", heart " + heart.heartRate.ToString("0", CultureInfo.InvariantCulture) + " bpm");
             }
             foreach (Buddy dog in UnityEngine.Object.FindObjectsOfType<Buddy>())
             {
-                Console.WriteLine("  dog " + dog.name + ": " + Pose(dog.GetComponent<Animator>()) + " at " + Flat(dog.transform.position));
+                bool outlined = dog.GetComponentsInChildren<cakeslice.Outline>().Any(o => o.enabled);
+                Console.WriteLine("  dog " + dog.name + ": " + Pose(dog.GetComponent<Animator>()) + " at " + Flat(dog.transform.position)
+                    + ", skin " + dog.buddyMesh.sharedMaterial.name + ", collar " + dog.collarMesh.sharedMaterial.name + (outlined ? ", outlined" : ""));
+            }
+            foreach (ConfettiControl party in UnityEngine.Object.FindObjectsOfType<ConfettiControl>().Where(c => c.Confetti.activeInHierarchy))
+            {
+                Console.WriteLine("  confetti falling");
             }
             foreach (PlayerController player in UnityEngine.Object.FindObjectsOfType<PlayerController>())
             {
