@@ -84,7 +84,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Stand-in only: the calls the host makes in place of the engine's own loop.
-    /// Per frame: Starts, physics step, WaitForFixedUpdate resumes, Updates, other resumes,
+    /// Per frame: Starts (in the order the scripts were added), physics step, WaitForFixedUpdate resumes, Updates, other resumes,
     /// WaitForEndOfFrame resumes, delayed destroys, then a pending scene load.
     /// </summary>
     public static class EngineLoop
@@ -429,7 +429,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += EngineLoop.FrameSeconds;
 
-            MonoBehaviour[] behaviours = LiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>()).ToArray();
+            MonoBehaviour[] behaviours = LiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(b => b.order).ToArray();
             foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (!behaviour.started && behaviour.awoken && Runs(behaviour))

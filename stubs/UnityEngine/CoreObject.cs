@@ -158,6 +158,7 @@ namespace UnityEngine
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.gameObject = this;
+            component.order = ++Component.added;
             components.Add(component);
             Engine.Added(component);
             return component;
@@ -244,6 +245,8 @@ namespace UnityEngine
     /// </summary>
     public class Component : Object
     {
+        internal static int added;
+        internal int order;
         internal GameObject owner;
 
         public GameObject gameObject
