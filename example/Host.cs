@@ -208,7 +208,7 @@ namespace Example
             Console.WriteLine("Scene " + scene.buildIndex + " (" + scene.name + ") at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             {
-                if (text.text != "" && text.transform.parent != null && text.transform.parent.tag != "Key")
+                if (text.text != "" && text.transform.parent != null && text.transform.parent.tag != "Key" && text.GetComponentInParent<Toggle>() == null)
                 {
                     Console.WriteLine("  text " + text.name + ": " + text.text.Replace("\n", "\\n").Replace("\t", "\\t"));
                 }
@@ -259,6 +259,18 @@ namespace Example
             foreach (PlayerController player in UnityEngine.Object.FindObjectsOfType<PlayerController>())
             {
                 Console.WriteLine("  player at " + Flat(player.transform.position) + (player.treat.activeSelf ? ", showing a treat" : ""));
+            }
+            foreach (Lightswitch lightSwitch in UnityEngine.Object.FindObjectsOfType<Lightswitch>())
+            {
+                Console.WriteLine("  " + lightSwitch.name + ": lights " + (lightSwitch.lights.All(l => l.activeSelf) ? "on" : "off"));
+            }
+            foreach (Curtain curtain in UnityEngine.Object.FindObjectsOfType<Curtain>())
+            {
+                Console.WriteLine("  " + curtain.name + (curtain.isOpen() ? ": open" : ": closed"));
+            }
+            foreach (Drawer drawer in UnityEngine.Object.FindObjectsOfType<Drawer>())
+            {
+                Console.WriteLine("  " + drawer.name + " at height " + drawer.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
             }
             foreach (ScreenFader fader in UnityEngine.Object.FindObjectsOfType<ScreenFader>())
             {

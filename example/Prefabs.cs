@@ -121,14 +121,24 @@ namespace Example
             GameObject[] toggles = new GameObject[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                string[] parts = names[i].Split('|');
-                GameObject row = Ui(parts[0] + " Row", panel.transform);
-                toggles[i] = Ui(parts[0], row.transform);
-                toggles[i].AddComponent<Toggle>();
-                Ui("Checkmark", toggles[i].transform).AddComponent<Image>();
-                Label("Label", toggles[i].transform, parts[parts.Length - 1]);
+                toggles[i] = TaskRow(panel.transform, names[i]);
             }
             return Add<TaskList>(panel, "taskToggles", toggles);
+        }
+
+        /// <summary>
+        /// One row of a task list, "Name" or "Name|Label text": a row holding the toggle, whose
+        /// children are its check mark and its label. Returns the toggle's object.
+        /// </summary>
+        public static GameObject TaskRow(Transform panel, string entry)
+        {
+            string[] parts = entry.Split('|');
+            GameObject row = Ui(parts[0] + " Row", panel);
+            GameObject toggle = Ui(parts[0], row.transform);
+            toggle.AddComponent<Toggle>();
+            Ui("Checkmark", toggle.transform).AddComponent<Image>();
+            Label("Label", toggle.transform, parts[parts.Length - 1]);
+            return toggle;
         }
     }
 }

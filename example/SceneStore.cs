@@ -55,7 +55,7 @@ namespace Example
             }
 
             GameObject cart = Make("Shopping Cart", null, 1, 0, -1.5f);
-            cart.AddComponent<MeshRenderer>().material = Mat("Cart Metal", Color.gray);
+            cart.AddComponent<MeshRenderer>().material = Mat("Cart Metal", new Color(0.5f, 0.5f, 0.5f));
             NavMeshAgent cartAgent = cart.AddComponent<NavMeshAgent>();
             cartAgent.speed = 3;
             cartAgent.stoppingDistance = 1.5f;

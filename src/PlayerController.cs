@@ -49,7 +49,7 @@ public class PlayerController : MonoBehaviour
             {
                 // The collider may sit on a child of the interactable, like the ball's toys.
                 InteractableObj obj = hit.collider.GetComponentInParent<InteractableObj>();
-                if (obj != null && obj.interactable)
+                if (obj != null && obj.interactable && obj.enabled)
                 {
                     held = obj.EntryClick(this);
                     // An object named after a task ticks it; other names tick nothing.

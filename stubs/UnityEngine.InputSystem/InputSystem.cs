@@ -39,16 +39,6 @@ namespace UnityEngine.InputSystem
                 get { return phase == InputActionPhase.Started; }
             }
 
-            public bool performed
-            {
-                get { return phase == InputActionPhase.Performed; }
-            }
-
-            public bool canceled
-            {
-                get { return phase == InputActionPhase.Canceled; }
-            }
-
             /// <summary>The value as TValue; default when the context carries none.</summary>
             public TValue ReadValue<TValue>() where TValue : struct
             {

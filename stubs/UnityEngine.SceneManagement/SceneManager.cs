@@ -32,11 +32,6 @@ namespace UnityEngine.SceneManagement
             builders[buildIndex] = new KeyValuePair<string, Action>(name, build);
         }
 
-        public static int sceneCountInBuildSettings
-        {
-            get { return builders.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return active;

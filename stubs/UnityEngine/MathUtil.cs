@@ -92,13 +92,8 @@ namespace UnityEngine
         public static float MoveTowards(float current, float target, float maxDelta) =>
             Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 
-        public static bool Approximately(float a, float b) =>
-            Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-
         // Halves round to the even number, like Unity.
         public static float Round(float f) => MathF.Round(f);
-        public static int RoundToInt(float f) => (int)MathF.Round(f);
-        public static int FloorToInt(float f) => (int)MathF.Floor(f);
 
         // 1 for zero or positive, -1 for negative.
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -134,17 +129,6 @@ namespace UnityEngine
 
         // Uniform over the volume of the unit ball.
         public static Vector3 insideUnitSphere => onUnitSphere * MathF.Cbrt((float)rng.NextDouble());
-
-        // Uniform over the area of the unit disc.
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float phi = 2f * MathF.PI * (float)rng.NextDouble();
-                float r = MathF.Sqrt((float)rng.NextDouble());
-                return new Vector2(r * MathF.Cos(phi), r * MathF.Sin(phi));
-            }
-        }
     }
 
     /// <summary>An axis-aligned box (Unity's Bounds), stored as centre and half-size.</summary>

@@ -13,11 +13,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody>(); }
-        }
-
         /// <summary>World centre and half size along each axis, before rotation.</summary>
         internal virtual void Shape(out Vector3 center, out Vector3 halfSize)
         {
@@ -79,7 +74,6 @@ namespace UnityEngine
     /// </summary>
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
     }
 
     /// <summary>
@@ -364,8 +358,6 @@ namespace UnityEngine.AI
     /// </summary>
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             float distance = Mathf.Abs(sourcePosition.y);

@@ -83,12 +83,6 @@ namespace UnityEngine
             set { SetFirst(value); }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])slots.Clone(); }
-            set { slots = (Material[])value.Clone(); }
-        }
-
         public Material material
         {
             get
@@ -197,31 +191,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A camera: its field of view, and main for the scene's main camera.
+    /// A camera; nothing is drawn.
     /// </summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-
-        /// <summary>
-        /// The first enabled camera tagged "MainCamera"; failing that (unlike Unity, which gives
-        /// null), the first camera in the scene.
-        /// </summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera[] cameras = FindObjectsOfType<Camera>();
-                foreach (Camera camera in cameras)
-                {
-                    if (camera.enabled && camera.tag == "MainCamera")
-                    {
-                        return camera;
-                    }
-                }
-                return cameras.Length > 0 ? cameras[0] : null;
-            }
-        }
     }
 
     /// <summary>
