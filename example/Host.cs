@@ -270,7 +270,7 @@ namespace Example
             }
             foreach (Drawer drawer in UnityEngine.Object.FindObjectsOfType<Drawer>())
             {
-                Console.WriteLine("  " + drawer.name + " at height " + drawer.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture));
+                Console.WriteLine("  " + drawer.name + " at " + Flat(drawer.transform.position));
             }
             foreach (ScreenFader fader in UnityEngine.Object.FindObjectsOfType<ScreenFader>())
             {

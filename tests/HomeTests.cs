@@ -218,6 +218,7 @@ namespace Tests
             Do("wait 2", "press Treat");
             Assert.Contains("sound: Dog plays treat", Output);
             Assert.False(Player.treat.activeSelf);
+            Assert.DoesNotContain("LeftDialogue (NORMAL): *munch munch*", Output);
             Do("wait 1.1");
             Assert.Contains("LeftDialogue (NORMAL): *munch munch*", Output);
             Assert.False(Tasks.GetTaskStatus("Treat"));
