@@ -1,3 +1,4 @@
+using cakeslice;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
@@ -109,6 +110,31 @@ namespace Example
                 Set(controller, (string)fields[i], fields[i + 1]);
             }
             return controller;
+        }
+
+        /// <summary>
+        /// The dog's ball, with a hidden child for each toy the store offers.
+        /// </summary>
+        public static ToyBall Ball(float x, float z, BuddyController dog, GameObject taskList)
+        {
+            GameObject ball = Make("Ball", null, x, 0.125f, z);
+            ball.AddComponent<Rigidbody>();
+            ball.AddComponent<SphereCollider>().radius = 0.1f;
+            ball.AddComponent<MeshRenderer>().material = Mat("Tennis Ball", Color.yellow);
+            ball.AddComponent<Outline>();
+            ball.AddComponent<AudioSource>();
+            foreach (string toyName in new[] { "Octopus Toy", "Rope Toy", "Squeaky Bone" })
+            {
+                GameObject toy = Make(toyName, ball.transform);
+                toy.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
+                toy.AddComponent<MeshRenderer>().material = Mat(toyName, new Color(0.8f, 0.3f, 0.8f));
+                toy.AddComponent<MeshCollider>().enabled = false;
+                toy.AddComponent<Outline>().enabled = false;
+                toy.SetActive(false);
+            }
+            return Add<ToyBall>(ball, "buddy", dog, "taskList", taskList, "spawnPoint", Make("Ball Spawn", null, x, 0.5f, z),
+                "buddyFavorite", "fetch", "bounceSound", Clip("bounce", 0.2f), "grabSound", Clip("grab", 0.2f),
+                "noticeSound", Clip("notice"), "blehSound", Clip("bleh"), "favoriteSound", Clip("favorite"), "chaseSound", Clip("chase"));
         }
 
         /// <summary>

@@ -38,25 +38,7 @@ namespace Example
                 "runToPlayerAtStart", true, "attentionSpan", 60f);
             GameObject dogMesh = dog.buddyMesh;
 
-            // The ball, with a hidden child for each toy the store offers.
-            GameObject ball = Make("Ball", null, -0.8f, 0.125f, 2f);
-            ball.AddComponent<Rigidbody>();
-            ball.AddComponent<SphereCollider>().radius = 0.1f;
-            ball.AddComponent<MeshRenderer>().material = Mat("Tennis Ball", Color.yellow);
-            ball.AddComponent<Outline>();
-            ball.AddComponent<AudioSource>();
-            foreach (string toyName in new[] { "Octopus Toy", "Rope Toy", "Squeaky Bone" })
-            {
-                GameObject toy = Make(toyName, ball.transform);
-                toy.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
-                toy.AddComponent<MeshRenderer>().material = Mat(toyName, new Color(0.8f, 0.3f, 0.8f));
-                toy.AddComponent<MeshCollider>().enabled = false;
-                toy.AddComponent<Outline>().enabled = false;
-                toy.SetActive(false);
-            }
-            Add<ToyBall>(ball, "buddy", dog, "taskList", tasks.gameObject, "spawnPoint", Make("Ball Spawn", null, -0.8f, 0.5f, 2f),
-                "buddyFavorite", "fetch", "bounceSound", Clip("bounce", 0.2f), "grabSound", Clip("grab", 0.2f),
-                "noticeSound", Clip("notice"), "blehSound", Clip("bleh"), "favoriteSound", Clip("favorite"), "chaseSound", Clip("chase"));
+            Prefabs.Ball(-0.8f, 2f, dog, tasks.gameObject);
 
             // The food bowl stays locked until the welcome is over and its arrow shows.
             GameObject bowlArrow = Make("Bowl Arrow", null, 1.4f, 0.6f, 2.4f);

@@ -31,24 +31,7 @@ namespace Example
                 "minCoughTime", 6f, "maxCoughTime", 15f, "walkSpeed", 1.5f, "wanderRadius", 1f, "attentionSpan", 120f);
             dog.transform.position = new Vector3(1.5f, 0, 3);
 
-            GameObject ball = Make("Ball", null, -1.2f, 0.15f, 2);
-            ball.AddComponent<Rigidbody>();
-            ball.AddComponent<MeshRenderer>().material = Mat("Ball Red", Color.red);
-            ball.AddComponent<SphereCollider>().radius = 0.15f;
-            ball.AddComponent<Outline>();
-            ball.AddComponent<AudioSource>();
-            foreach (string toy in new[] { "Octopus Toy", "Rope Toy", "Squeaky Bone" })
-            {
-                GameObject child = Make(toy, ball.transform);
-                child.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
-                child.AddComponent<MeshRenderer>().material = Mat(toy, Color.white);
-                child.AddComponent<MeshCollider>().enabled = false;
-                child.AddComponent<Outline>().enabled = false;
-                child.SetActive(false);
-            }
-            Add<ToyBall>(ball, "buddy", dog, "taskList", tasks.gameObject, "spawnPoint", Make("Ball Spawn", null, -1.2f, 0.3f, 2),
-                "buddyFavorite", "fetch", "bounceSound", Clip("ball bounce"), "grabSound", Clip("grab"), "noticeSound", Clip("notice"),
-                "blehSound", Clip("bleh"), "favoriteSound", Clip("favorite"), "chaseSound", Clip("chase"));
+            Prefabs.Ball(-1.2f, 2, dog, tasks.gameObject);
 
             GameObject leash = Make("Leash", null, 1.3f, 1, 1.5f);
             leash.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.4f, 0.1f);
