@@ -38,7 +38,7 @@ namespace Example
             leash.AddComponent<Outline>();
             leash.AddComponent<AudioSource>();
             Add<Leash>(leash, "screenFader", fader, "returnPosition", Make("Front Door", null, 0, 0, -1).transform, "taskList", tasks.gameObject, "buddy", dog,
-                "buddyFavorite", "walks", "failMessageBefore", "Want to go for a walk, <NAME>?",
+                "buddyFavorite", "walking", "failMessageBefore", "Want to go for a walk, <NAME>?",
                 "failMessageAfter", "<NAME> doesn't have the energy for walks anymore...", "failSound", Clip("whimper"));
 
             phone.AddComponent<MeshRenderer>().material = Mat("Phone Black", Color.black);
