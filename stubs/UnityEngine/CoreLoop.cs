@@ -145,14 +145,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject g in objects.ToArray())
-            {
-                if (g.transform.parent == null)
-                {
-                    Destroy(g);
-                }
-            }
-            objects.Clear();
+            DestroyAll();
             coroutines.Clear();
             delayedDestroys.Clear();
             pendingScene = null;
@@ -182,18 +175,37 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Destroys every object of the scene and drops them from the registry.</summary>
+        private static void DestroyAll()
+        {
+            foreach (GameObject g in LiveObjects())
+            {
+                if (g.transform.parent == null)
+                {
+                    Destroy(g);
+                }
+            }
+            objects.RemoveAll(g => g.destroyed);
+        }
+
         internal static void Added(Component component)
         {
             if (component is MonoBehaviour behaviour && component.gameObject.activeInHierarchy)
             {
-                if (pendingWake != null)
-                {
-                    pendingWake.Add(behaviour);
-                }
-                else
-                {
-                    Wake(behaviour);
-                }
+                WakeOrQueue(behaviour);
+            }
+        }
+
+        /// <summary>Wakes a script at once, or after the scene being built is complete.</summary>
+        private static void WakeOrQueue(MonoBehaviour behaviour)
+        {
+            if (pendingWake != null)
+            {
+                pendingWake.Add(behaviour);
+            }
+            else
+            {
+                Wake(behaviour);
             }
         }
 
@@ -218,14 +230,7 @@ namespace UnityEngine
                 {
                     if (nowActive)
                     {
-                        if (pendingWake != null)
-                        {
-                            pendingWake.Add(behaviour);
-                        }
-                        else
-                        {
-                            Wake(behaviour);
-                        }
+                        WakeOrQueue(behaviour);
                     }
                     else
                     {
@@ -471,14 +476,7 @@ namespace UnityEngine
             {
                 int index = pendingScene.Value;
                 pendingScene = null;
-                foreach (GameObject g in LiveObjects())
-                {
-                    if (g.transform.parent == null)
-                    {
-                        Destroy(g);
-                    }
-                }
-                objects.RemoveAll(g => g.destroyed);
+                DestroyAll();
                 sceneBuilder(index);
             }
         }

@@ -261,14 +261,15 @@ namespace UnityEngine
                     agent.Step(dt);
                 }
             }
-            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+            foreach (Rigidbody body in bodies)
             {
                 if (!body.isKinematic && body.transform.parent == null)
                 {
                     MoveBody(body, dt);
                 }
             }
-            Triggers();
+            Triggers(bodies);
         }
 
         private static void MoveBody(Rigidbody body, float dt)
@@ -306,12 +307,12 @@ namespace UnityEngine
             body.onFloor = touching;
         }
 
-        private static void Triggers()
+        private static void Triggers(Rigidbody[] bodies)
         {
             Collider[] all = Colliders().ToArray();
             Collider[] triggers = all.Where(c => c.isTrigger).ToArray();
             List<Collider> movers = all.Where(c => c is CharacterController).ToList();
-            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            foreach (Rigidbody body in bodies)
             {
                 Collider own = body.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled && !c.isTrigger);
                 if (own != null)
