@@ -27,11 +27,8 @@ namespace Example
             Drape("Curtains", window.transform, -0.6f, -0.3f);
             Drape("Curtain Right", window.transform, 0.6f, 0.3f);
             TaskList tasks = Prefabs.Tasks(hud.transform, "Lights|Turn on the lights", "TV|Turn on the TV", "Curtains|Close the curtains");
-            GameObject treatRow = Ui("Treat Row", tasks.transform);
-            GameObject treatTask = Ui("Treat", treatRow.transform);
-            treatTask.AddComponent<Toggle>();
-            Ui("Checkmark", treatTask.transform).AddComponent<Image>();
-            Label("Label", treatTask.transform, "Show a treat");
+            GameObject treatTask = Prefabs.TaskRow(tasks.transform, "Treat|Show a treat");
+            GameObject treatRow = treatTask.transform.parent.gameObject;
             treatRow.SetActive(false);
             BuddyController dog = Prefabs.Dog(-2.5f, 3, player, heart, tasks.gameObject, "scared", true, "stopped", true,
                 "eatMessage", "*nom* ...thanks. I feel better now.");
