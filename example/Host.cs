@@ -71,6 +71,7 @@ namespace Example
                 return;
             }
             string argument = words.Length > 1 ? words[1].Trim() : "";
+            float[] numbers = Numbers(argument);
             switch (words[0].ToLowerInvariant())
             {
                 case "click":
@@ -88,20 +89,19 @@ namespace Example
                     Press(argument, InputActionPhase.Started, null);
                     Run(EngineLoop.FrameSeconds);
                     break;
-                case "move":
-                    float[] move = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
-                    Press("Move", InputActionPhase.Started, new Vector2(move[0], move[1]));
-                    Run(move[2]);
+                case "move" when numbers?.Length >= 3:
+                    Press("Move", InputActionPhase.Started, new Vector2(numbers[0], numbers[1]));
+                    Run(numbers[2]);
                     Press("Move", InputActionPhase.Canceled, Vector2.zero);
                     break;
-                case "wait":
-                    Run(Number(argument));
+                case "wait" when numbers?.Length >= 1:
+                    Run(numbers[0]);
                     break;
                 case "show":
                     Show();
                     break;
-                case "scene":
-                    SceneManager.LoadScene((int)Number(argument));
+                case "scene" when numbers?.Length >= 1:
+                    SceneManager.LoadScene((int)numbers[0]);
                     Run(2 * EngineLoop.FrameSeconds);
                     break;
                 default:
@@ -110,9 +110,19 @@ namespace Example
             }
         }
 
-        private static float Number(string text)
+        /// <summary>The numbers typed after a command, or null when one of its words is not a number.</summary>
+        private static float[] Numbers(string text)
         {
-            return float.Parse(text, CultureInfo.InvariantCulture);
+            string[] words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            float[] numbers = new float[words.Length];
+            for (int i = 0; i < words.Length; i++)
+            {
+                if (!float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]))
+                {
+                    return null;
+                }
+            }
+            return numbers;
         }
 
         private static GameObject Named(string name)

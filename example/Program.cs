@@ -1,10 +1,11 @@
 using System;
 using System.Globalization;
+using UnityEngine;
 
 namespace Example
 {
     /// <summary>
-    /// Starts the game at a scene (default 0) and plays the commands typed on standard input.
+    /// Starts the game at a scene (default 0) and plays the commands typed on standard input until the game quits.
     /// </summary>
     public static class Program
     {
@@ -14,7 +15,7 @@ namespace Example
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Host.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
                 Console.WriteLine("> " + line);
                 Host.Execute(line);

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -364,7 +366,6 @@ namespace Tests
         public void PauseStopsTimeAndContinueRestoresIt()
         {
             Gamepad.current = new Gamepad();
-            Application.quitRequested = false;
             Start(2);
             Do("wait 1.5", "press Pause");
             Assert.True(Named("Menu").activeSelf);
@@ -393,6 +394,17 @@ namespace Tests
             Do("press Pause", "click Quit");
             Assert.True(Application.quitRequested);
             NoErrors();
+        }
+
+        [Fact]
+        public void ProgramStopsReadingAtQuitAndAnswersBadNumbersWithUsage()
+        {
+            Console.SetIn(new StringReader("move 1\nwait x\nscene\nwait 1\npress Pause\nclick Quit\nshow\n"));
+            Program.Main(new[] { "2" });
+            string usage = "commands: click NAME";
+            Assert.Equal(3, Output.Split(usage).Length - 1);
+            Assert.EndsWith("Application.Quit" + Environment.NewLine, Output);
+            Assert.DoesNotContain("> show", Output);
         }
 
         [Fact]

@@ -35,6 +35,7 @@ namespace Tests
             Cursor.visible = true;
             AudioListener.pause = false;
             Gamepad.current = null;
+            Application.quitRequested = false;
             Console.SetOut(printed);
         }
 
