@@ -152,10 +152,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a scene: scripts added meanwhile wake only after the whole scene is built.
+        /// Builds a scene: scripts added meanwhile wake only after the whole scene is built. A build
+        /// inside another wakes with the outer one.
         /// </summary>
         internal static void Build(Action build)
         {
+            if (pendingWake != null)
+            {
+                build();
+                return;
+            }
             pendingWake = new List<MonoBehaviour>();
             try
             {

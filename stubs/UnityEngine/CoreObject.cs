@@ -71,6 +71,52 @@ namespace UnityEngine
             Engine.DestroyLater(obj, t);
         }
 
+        /// <summary>
+        /// A copy of the original's object and its children at the given place: each component is
+        /// copied field by field, and the copy's scripts wake once the whole copy is built.
+        /// </summary>
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            GameObject source = original as GameObject ?? (original as Component).gameObject;
+            GameObject copy = null;
+            Engine.Build(() =>
+            {
+                copy = Copy(source, null);
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
+            });
+            return original is Component ? (T)(Object)copy.GetComponent(original.GetType()) : (T)(Object)copy;
+        }
+
+        private static GameObject Copy(GameObject source, Transform parent)
+        {
+            GameObject copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
+            copy.tag = source.tag;
+            copy.transform.SetParent(parent, false);
+            copy.transform.localPosition = source.transform.localPosition;
+            copy.transform.localRotation = source.transform.localRotation;
+            copy.transform.localScale = source.transform.localScale;
+            foreach (Component component in source.GetComponents<Component>().Where(c => !(c is Transform)))
+            {
+                Component made = (Component)component.MemberwiseClone();
+                made.owner = copy;
+                made.order = ++Component.added;
+                if (made is MonoBehaviour behaviour)
+                {
+                    behaviour.awoken = false;
+                    behaviour.started = false;
+                }
+                copy.components.Add(made);
+                Engine.Added(made);
+            }
+            foreach (Transform child in source.transform.children.ToArray())
+            {
+                Copy(child.gameObject, copy.transform);
+            }
+            copy.SetActive(source.activeSelf);
+            return copy;
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
@@ -155,6 +201,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            // As in Unity, an object takes one Rigidbody: a second is refused with null.
+            if (componentType == typeof(Rigidbody) && GetComponent<Rigidbody>() != null)
+            {
+                return null;
+            }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.gameObject = this;
             component.order = ++Component.added;
