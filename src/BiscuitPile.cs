@@ -18,16 +18,15 @@ public class BiscuitPile : InteractableObj
     }
     public override InteractableObj EntryClick(PlayerController player)
     {
-        // Returns the assigned biscuit itself, not a new one, on every click.
-        return realBiscuit;
+        // Every click hands out a new biscuit, made from realBiscuit at the spawn point.
+        return Instantiate(realBiscuit, spawnPoint.transform.position, spawnPoint.transform.rotation);
     }
     public void PickUp(Transform parent)
     {
         container = parent;
         transform.SetParent(container);
-        // Body stays physics-driven but ignores gravity, so it doesn't fall while attached to the
-        // holder.
-        rb.isKinematic = false;
+        // The body is kinematic and ignores gravity, so it stays with the holder while attached.
+        rb.isKinematic = true;
         rb.useGravity = false;
     }
 }
