@@ -60,17 +60,19 @@ public class PickerItem : InteractableObj
         if (storeMode) {
             GetComponent<Outline>().enabled = false;
             GetComponent<RotateCustom>().enabled = false;
-            // In store mode a Rigidbody is added on every move, so a second move would try to add
-            // another one.
-            rb = this.gameObject.AddComponent(typeof(Rigidbody)) as Rigidbody;
+            // In store mode the first move adds a Rigidbody; a later move keeps the one it has.
+            if (!rb)
+            {
+                rb = this.gameObject.AddComponent(typeof(Rigidbody)) as Rigidbody;
+            }
         }
         // itemName is what the target compares against the buddy's favourite food or temperament.
         targetPosition.GetComponent<PickerTarget>().itemPlaced(this.gameObject,itemName);
     }
     void OnCollisionEnter(Collision collision)
     {
-        if (storeMode) {
-            // rb is only set after a store-mode move; a collision before that throws.
+        // rb is only set after a store-mode move; an item hit before that stays quiet.
+        if (storeMode && rb) {
             if (rb.velocity.magnitude > .1f)
             {
                 Debug.Log("Squeak!");

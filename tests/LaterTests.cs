@@ -59,6 +59,10 @@ namespace Tests
             Assert.Contains("LeftDialogue (NORMAL): That one's the favourite!", Output);
             Assert.Contains("LeftDialogue (NORMAL): Buddy is full! Let's find a toy to take home.", Output);
             Assert.NotNull(Named("Octopus Toy"));
+
+            Named("Player").transform.position = new Vector3(kibble.transform.position.x - 2, 0, kibble.transform.position.z);
+            Do("click Kibble", "wait 1");
+            Assert.Equal(2, Count("sound: Kibble plays pickup"));
             NoErrors();
         }
 
