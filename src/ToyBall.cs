@@ -43,9 +43,9 @@ public class ToyBall : InteractableObj
         Debug.Log(PersistentInfo.toy);
         // If a toy name was saved, the child with that name replaces the ball. The ball's own mesh
         // and sphere collider are hidden, and the child's mesh collider is enabled.
-        if(PersistentInfo.toy != "")
+        if(!string.IsNullOrEmpty(PersistentInfo.toy))
         {
-            if (altToy = transform.Find(PersistentInfo.toy).gameObject)
+            if (altToy = transform.Find(PersistentInfo.toy)?.gameObject)
             {
                 GetComponent<MeshRenderer>().enabled = false;
                 GetComponent<SphereCollider>().enabled = false;
@@ -153,7 +153,7 @@ public class ToyBall : InteractableObj
         transform.SetParent(container);
         rb.isKinematic = false;
         rb.useGravity = false;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
         // Only a pick-up by the player's hand makes a healthy, unscared buddy react with "!!!".
         if (container == playerHand && !buddy.Sick() && !buddy.scared)
         {

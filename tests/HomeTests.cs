@@ -130,6 +130,7 @@ namespace Tests
         [Fact]
         public void ThrownBallIsFetchedAndDroppedBeforeThePlayer()
         {
+            PersistentInfo.toy = "Chew Ring";
             Start(2);
             Do("wait 2", "click Ball");
             GameObject ball = Named("Ball");
