@@ -104,8 +104,7 @@ public class BuddyMovement : InteractableObj
     }
 
     /// <summary>
-    /// Clears every state flag before one is set so only one pose is active. lying is not cleared,
-    /// so a lying dog keeps that flag.
+    /// Clears every state flag before one is set so only one pose is active.
     /// </summary>
     private void ResetAnimationState()
     {
@@ -114,6 +113,7 @@ public class BuddyMovement : InteractableObj
         buddyAnimator.SetBool("rearUp", false);
         buddyAnimator.SetBool("stand", false);
         buddyAnimator.SetBool("scared", false);
+        buddyAnimator.SetBool("lying", false);
     }
 
     //Rotates towards the target object

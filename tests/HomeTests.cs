@@ -91,6 +91,8 @@ namespace Tests
             Do("wait 3");
             Assert.True(Pose("lying"));
             Assert.Equal(lying, Body.position);
+            Dog.movementControl.SetSit();
+            Assert.False(Pose("lying"));
         }
 
         [Fact]
