@@ -143,6 +143,7 @@ public class BuddyHeartBeat : MonoBehaviour
 
     public void changeBPMSmoothed(float finalBPM, float changeTime)
     {
+        StopCalmDown();
         StartCoroutine(smoothChange(finalBPM, changeTime));
     }
 

@@ -444,8 +444,9 @@ namespace Tests
             Assert.Equal(130, Heart.heartRate);
             Do("wait 0.2");
             Assert.Equal(80, Heart.heartRate);
+            Heart.changeBPM(130, 1.5f);
             Heart.changeBPMSmoothed(0, 1);
-            Do("wait 1.1");
+            Do("wait 1.6");
             Assert.Equal(0, Heart.heartRate);
             sprites.Clear();
             Strongest();
