@@ -83,9 +83,8 @@ public class PauseMenu : MonoBehaviour
         AudioListener.pause = false;
         if (selectedButton)
         {
-            // The remembered object must carry a Button, or GetComponent returns null and Select
-            // throws.
-            selectedButton.GetComponent<Button>().Select();
+            // Any Selectable gets focus back: a button, a toggle or an input field.
+            selectedButton.GetComponent<Selectable>().Select();
         }
         menuPanel.SetActive(false);
         Cursor.lockState = lockMode;

@@ -392,6 +392,9 @@ namespace Tests
                 strongest = Mathf.Max(strongest, Gamepad.current.lowFrequency);
             }
             Assert.True(strongest > 0);
+            Do("select Pet", "press Pause", "press Pause");
+            Assert.Null(Named("Menu"));
+            Assert.Equal("Pet", EventSystem.current.currentSelectedGameObject.name);
             Do("press Pause", "click Continue");
             Assert.Equal(1, Time.timeScale);
             Do("press Pause", "click Quit");
