@@ -278,12 +278,14 @@ public class BuddyController : MonoBehaviour
     {
         StopAllCoroutines();
         wanderMode = false;
+        boredomTimer = 0;
         StartCoroutine(ChaseBall(ball));
     }
 
     public void RunToFood(GameObject bowl, GameObject eatPoint)
     {
         StopAllCoroutines();
+        boredomTimer = 0;
         StartCoroutine(RunToBowl(bowl, eatPoint));
     }
 
@@ -434,21 +436,21 @@ public class BuddyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Stays seated while the target is within 4 units. Once it moves away, the dog walks back in
-    /// front of the player unless it is wandering.
+    /// Stays seated while the target is within 4 units and no Stop holds the dog. Once it moves
+    /// away, the dog walks back in front of the player unless it is wandering.
     /// </summary>
     IEnumerator Sit(GameObject target) {
         Debug.Log("Sit");
         movementControl.SetSit();
-        while (Distance2D(buddy.transform.position, target.transform.position) < 4.0f)
+        while (Distance2D(buddy.transform.position, target.transform.position) < 4.0f && !stopped)
         {
             movementControl.RotateTowardTarget(target);
 
             if (treat != null && treat.activeSelf)
             {
-                // Starts a new treat chain on every physics step while the treat stays active, so
-                // the treat object must be hidden for this to happen once.
+                // The treat chain takes over from this one and sits again when the treat is eaten.
                 StartCoroutine(EatTreat(target, Sit(target)));
+                yield break;
             }
             yield return new WaitForFixedUpdate();
         }
