@@ -181,8 +181,11 @@ public class CutScene : MonoBehaviour
         Color startColor = image.color;
 
         Image[] images = image.gameObject.GetComponentsInChildren<Image>();
+        // The last step is the one that starts at or past fadeTime, so the target colour is set.
+        bool finished;
         do
         {
+            finished = elapsedTime >= fadeTime;
             image.color = Color.Lerp(startColor, color, elapsedTime / fadeTime);
             if (fadeSubImages)
             {
@@ -219,7 +222,7 @@ public class CutScene : MonoBehaviour
             }
             elapsedTime += Time.deltaTime;
             yield return null;
-        } while (elapsedTime / fadeTime < 1);
+        } while (!finished);
 
         if (nextSceneOnFade)
         {
@@ -267,6 +270,7 @@ public class CutScene : MonoBehaviour
             elapsedTime += Time.deltaTime;
             yield return null;
         } while (elapsedTime < fadeTime);
+        preText.color = color;
     }
 
     void Update()
