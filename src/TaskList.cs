@@ -65,8 +65,6 @@ public class TaskList : MenuControl {
                 isFinalUnlocked = false;
             }
         }
-        // This runs on every check, so the sun coroutine starts again each time a toggle is set
-        // while all are on.
         if (isFinalUnlocked)
         {
             finalTask.SetActive(true);
@@ -76,8 +74,9 @@ public class TaskList : MenuControl {
             { 
                 script.enabled = true;
             }
-            // Rotates the sun to an X angle of 0 over 10 seconds, keeping its Y and Z.
+            // Rotates the sun to an X angle of 0 over 10 seconds, keeping its Y and Z, once.
             if (passTime) {
+                passTime = false;
                 StartCoroutine(moveSun(0f, 10f));
             }
         }
