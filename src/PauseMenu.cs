@@ -20,7 +20,7 @@ public class PauseMenu : MonoBehaviour
     {
         lockMode = Cursor.lockState;
         cursorVisible = Cursor.visible;
-        selectedButton = selectedButton = EventSystem.current.currentSelectedGameObject;
+        selectedButton = EventSystem.current.currentSelectedGameObject;
         
     }
 

@@ -89,7 +89,7 @@ public class TaskList : MenuControl {
             if (toggleObject.name.Equals(taskName, System.StringComparison.OrdinalIgnoreCase))
             {
                 // Matching is by GameObject name, ignoring case; the first match wins.
-                return toggleObject.GetComponent<Toggle>().isOn; ;
+                return toggleObject.GetComponent<Toggle>().isOn;
             }
         }
         // An unknown task name reads as not done.

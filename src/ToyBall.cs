@@ -56,8 +56,6 @@ public class ToyBall : InteractableObj
                     altToy.GetComponent<Outline>().enabled = true;
                 }
                 
-                altToy = transform.Find(PersistentInfo.toy).gameObject;
-                altToy.transform.localScale = altToy.transform.localScale / 1;
                 altToy.GetComponent<MeshCollider>().enabled = true;
                 altToy.SetActive(true);
             }
