@@ -94,7 +94,7 @@ public class FoodBowl : InteractableObj
             // hidden with no bubble.
             if(!fill && bitsEaten == eatAmount)
             {
-                if(bitsEaten == foodBits.ToArray().Length)
+                if(bitsEaten == foodBits.Count)
                 {
 
                     break;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VikingCrew.Tools.UI;
-using Vector3 = UnityEngine.Vector3;
 
 public class InteractableObj : MonoBehaviour
 {

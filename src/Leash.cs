@@ -100,7 +100,7 @@ public class Leash : InteractableObj
         }
         
         GetComponent<cakeslice.Outline>().enabled = false;
-        thePlayer.GetComponent<PlayerController>().reticle.enabled = false;
+        thePlayer.reticle.enabled = false;
         screenFader.FadeToBlack(2f);
         cutScene.enabled = true;
 
@@ -123,7 +123,7 @@ public class Leash : InteractableObj
         // Control and the reticle return as the fade back begins, not after it ends.
         thePlayer.movementControl.FreezeCharacter(false);
         taskList.GetComponent<TaskList>().CheckTask("Walk", true);
-        thePlayer.GetComponent<PlayerController>().reticle.enabled = true;
+        thePlayer.reticle.enabled = true;
         yield return null;
     }
 

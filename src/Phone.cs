@@ -38,7 +38,7 @@ public class Phone: InteractableObj
             rightStrings[i] = rightStrings[i].Replace(buddyReplacementPattern, PersistentInfo.buddyName);
         }
         // The opening line is a thought bubble shown at scene start, before any click.
-        SpeechBubbleManager.Instance.AddSpeechBubble(leftDialogue.transform, startDialogue, VikingCrew.Tools.UI.SpeechBubbleManager.SpeechbubbleType.THINKING);
+        SpeechBubbleManager.Instance.AddSpeechBubble(leftDialogue.transform, startDialogue, SpeechBubbleManager.SpeechbubbleType.THINKING);
     }
 
     // Update is called once per frame

@@ -63,7 +63,7 @@ public class PickerItem : InteractableObj
             // In store mode the first move adds a Rigidbody; a later move keeps the one it has.
             if (!rb)
             {
-                rb = this.gameObject.AddComponent(typeof(Rigidbody)) as Rigidbody;
+                rb = gameObject.AddComponent<Rigidbody>();
             }
         }
         // itemName is what the target compares against the buddy's favourite food or temperament.
