@@ -176,7 +176,6 @@ public class BuddySelectorController : MonoBehaviour
         audio.PlayOneShot(confirmSound);
         CloseAll();
         EndPanel.Open();
-        string playerChosenName = NamePanel.buddyName;
-        EndPanel.DisplayBuddyName( playerChosenName );
+        EndPanel.DisplayBuddyName(NamePanel.buddyName);
     }
 }

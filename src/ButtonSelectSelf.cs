@@ -11,8 +11,7 @@ public class ButtonSelectSelf : MonoBehaviour
     void Start()
     {
         Debug.Log("Selecting self...");
-        Button self = GetComponent<Button>();
-        self.Select();
+        GetComponent<Button>().Select();
         Debug.Log(EventSystem.current.currentSelectedGameObject);
     }
 

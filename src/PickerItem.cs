@@ -53,10 +53,9 @@ public class PickerItem : InteractableObj
     public void moveItem()
     {
         audio.PlayOneShot(pickupSound);
-        float height = spawnHeight;
         // The item is put half of spawnHeight above the target, for example 0.5 units up with the
         // default 1.0.
-        transform.position = new Vector3(targetPosition.position.x, targetPosition.position.y + (height / 2), targetPosition.position.z);
+        transform.position = new Vector3(targetPosition.position.x, targetPosition.position.y + (spawnHeight / 2), targetPosition.position.z);
         if (storeMode) {
             GetComponent<Outline>().enabled = false;
             GetComponent<RotateCustom>().enabled = false;

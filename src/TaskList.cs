@@ -30,14 +30,13 @@ public class TaskList : MenuControl {
         }
 
         // substitute buddyname into any dialogue
-        GameObject[] toggles = taskToggles;
         // Runs once at Start, so a name set later does not reach labels that were already
         // substituted.
-        for(int i = 0; i < toggles.Length;i++)
+        for(int i = 0; i < taskToggles.Length;i++)
         {
             // Each toggle's second child must hold the Text label; a toggle with fewer than two
             // children throws here.
-            Transform child = toggles[i].transform.GetChild(1);
+            Transform child = taskToggles[i].transform.GetChild(1);
             child.GetComponent<Text>().text = child.GetComponent<Text>().text.Replace(buddyReplacementPattern, PersistentInfo.buddyName);
         }
     }
