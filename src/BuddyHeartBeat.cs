@@ -47,13 +47,13 @@ public class BuddyHeartBeat : MonoBehaviour
             float dist;
             if (player)
             {
-                Vector3 p = player.transform.position;
-                Vector3 t = this.transform.position;
+                Vector3 playerPosition = player.transform.position;
+                Vector3 heartPosition = this.transform.position;
 
-                p.y = 0;
-                t.y = 0;
+                playerPosition.y = 0;
+                heartPosition.y = 0;
 
-                dist = Vector3.Distance(t, p);
+                dist = Vector3.Distance(heartPosition, playerPosition);
             }
             else
             {
@@ -63,9 +63,9 @@ public class BuddyHeartBeat : MonoBehaviour
 
             // 0 at minDistance or closer, 1 at maxDistance or beyond: with 0.3..4, a distance of
             // 2.15 gives 0.5.
-            float t2 = Mathf.InverseLerp(minDistance, maxDistance, dist);
+            float distanceFraction = Mathf.InverseLerp(minDistance, maxDistance, dist);
 
-            float intensity = Mathf.Lerp(maxIntensity, minIntensity, t2);
+            float intensity = Mathf.Lerp(maxIntensity, minIntensity, distanceFraction);
 
             heart.sprite = bigHeart;
             heartTransform.sizeDelta = new Vector2(bigHeart.bounds.size.x * 100, bigHeart.bounds.size.y * 100);

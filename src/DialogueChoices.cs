@@ -27,8 +27,8 @@ public class DialogueChoices : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Vector3 temp = mainCamera.transform.localPosition;
-        mainCamera.transform.localPosition = new Vector3(temp.x, cameraOffset, temp.z);
+        Vector3 cameraPosition = mainCamera.transform.localPosition;
+        mainCamera.transform.localPosition = new Vector3(cameraPosition.x, cameraOffset, cameraPosition.z);
 
         if (PersistentInfo.buddyName == null)
         {
