@@ -15,18 +15,6 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public class BaseEventData
     {
-        private readonly EventSystem eventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            this.eventSystem = eventSystem;
-        }
-
-        /// <summary>The object selected in the event system that sent this.</summary>
-        public GameObject selectedObject
-        {
-            get { return eventSystem.currentSelectedGameObject; }
-        }
     }
 
     /// <summary>
@@ -106,7 +94,7 @@ namespace UnityEngine.EventSystems
                 {
                     return;
                 }
-                BaseEventData eventData = new BaseEventData(this);
+                BaseEventData eventData = new BaseEventData();
                 if (Reachable(selected))
                 {
                     foreach (IDeselectHandler handler in selected.GetComponents<IDeselectHandler>())

@@ -29,11 +29,6 @@ namespace UnityEngine
             triggers.Add(name);
         }
 
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
-        }
-
         /// <summary>Stand-in readback: whether the trigger is set (no transition ever consumes it).</summary>
         public bool GetTrigger(string name)
         {

@@ -339,11 +339,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Has(MonoBehaviour behaviour, string name)
-        {
-            return Find(behaviour.GetType(), name) != null;
-        }
-
         /// <summary>
         /// Calls a life-cycle or message method if the script has it; an exception is logged, as Unity does.
         /// </summary>

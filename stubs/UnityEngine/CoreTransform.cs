@@ -27,11 +27,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }

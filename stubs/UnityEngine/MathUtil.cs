@@ -6,15 +6,12 @@ namespace UnityEngine
     /// <summary>Float maths helpers (Unity's Mathf); Lerp and InverseLerp clamp like Unity.</summary>
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
 
         // 0 for no values, like Unity.
         public static float Max(params float[] values)
@@ -31,72 +28,17 @@ namespace UnityEngine
             return m;
         }
 
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0;
-            }
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-            {
-                m = Max(m, values[i]);
-            }
-            return m;
-        }
-
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0f;
-            }
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++)
-            {
-                m = Min(m, values[i]);
-            }
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0;
-            }
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-            {
-                m = Min(m, values[i]);
-            }
-            return m;
-        }
-
         public static float Abs(float f) => MathF.Abs(f);
         public static float Sqrt(float f) => MathF.Sqrt(f);
-        public static float Sin(float f) => MathF.Sin(f);
-        public static float Cos(float f) => MathF.Cos(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-        public static float Acos(float f) => MathF.Acos(f);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
         // Where value lies between a and b, clamped to 0..1; 0 when a == b.
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
-
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-
-        // Halves round to the even number, like Unity.
-        public static float Round(float f) => MathF.Round(f);
-
-        // 1 for zero or positive, -1 for negative.
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
     }
 
     /// <summary>Unity's static Random, backed by one System.Random; InitState reseeds it.</summary>
