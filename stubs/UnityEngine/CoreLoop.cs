@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = EngineLoop.FrameSeconds;
         public static int frameCount { get; internal set; }
@@ -99,21 +98,11 @@ namespace UnityEngine
             Engine.Frame();
         }
 
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FrameSeconds - 0.0001);
-            for (int i = 0; i < frames; i++)
-            {
-                Engine.Frame();
-            }
-        }
-
         /// <summary>Destroys every object and sets the clock and engine state back to the start.</summary>
         public static void Reset()
         {
             Engine.Clear();
             Time.time = 0;
-            Time.unscaledTime = 0;
             Time.timeScale = 1;
             Time.frameCount = 0;
             errors.Clear();
@@ -433,7 +422,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = EngineLoop.FrameSeconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += EngineLoop.FrameSeconds;
 
             MonoBehaviour[] behaviours = LiveObjects().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(b => b.order).ToArray();
             foreach (MonoBehaviour behaviour in behaviours)

@@ -409,19 +409,9 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(c => c.routine == routine);
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(c => c.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -106,14 +106,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode
-    {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
-    }
-
     /// <summary>
     /// A body moved by its velocity and gravity; it rests on the floor by its lowest collider.
     /// </summary>
@@ -123,48 +115,25 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
         internal bool onFloor;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        // A force over one physics step, on a body of mass 1.
+        public void AddForce(Vector3 force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                default:
-                    velocity += force;
-                    break;
-            }
+            velocity += force * Time.fixedDeltaTime;
         }
     }
 
     /// <summary>
-    /// What a body touched; the floor has no collider.
+    /// What a body touched: here only the floor.
     /// </summary>
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public static class Physics
@@ -189,7 +158,7 @@ namespace UnityEngine
                 if (distance.HasValue && distance.Value <= best)
                 {
                     best = distance.Value;
-                    hitInfo = new RaycastHit { collider = collider, distance = best, point = origin + dir * best };
+                    hitInfo = new RaycastHit { collider = collider };
                 }
             }
             return hitInfo.collider != null;
@@ -290,7 +259,6 @@ namespace UnityEngine
             if (touching)
             {
                 Vector3 v = body.velocity;
-                Vector3 hitVelocity = v;
                 v.y = v.y < -2f ? -v.y * 0.3f : Mathf.Max(v.y, 0);
                 float keep = Mathf.Max(0, 1 - Friction * dt);
                 v = new Vector3(v.x * keep, v.y, v.z * keep);
@@ -301,7 +269,7 @@ namespace UnityEngine
                 body.velocity = v;
                 if (!body.onFloor)
                 {
-                    body.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = hitVelocity });
+                    body.SendMessage("OnCollisionEnter", new Collision());
                 }
             }
             body.onFloor = touching;
@@ -350,8 +318,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public bool hit { get; set; }
-        public float distance { get; set; }
     }
 
     /// <summary>
@@ -365,8 +331,6 @@ namespace UnityEngine.AI
             bool found = distance <= maxDistance;
             hit = new NavMeshHit
             {
-                hit = found,
-                distance = found ? distance : float.PositiveInfinity,
                 position = found ? new Vector3(sourcePosition.x, 0, sourcePosition.z) : new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity)
             };
             return found;
@@ -382,7 +346,6 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
-        public bool isStopped { get; set; }
         public Vector3 velocity { get; set; }
 
         public Vector3 destination
@@ -400,7 +363,7 @@ namespace UnityEngine.AI
         internal void Step(float dt)
         {
             Vector3 from = transform.position;
-            if (goal == null || isStopped)
+            if (goal == null)
             {
                 velocity = Vector3.zero;
                 return;
