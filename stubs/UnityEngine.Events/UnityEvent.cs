@@ -9,11 +9,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     /// <summary>
-    /// A callback with one argument.
-    /// </summary>
-    public delegate void UnityAction<T0>(T0 arg0);
-
-    /// <summary>
     /// A list of no-argument listeners; Invoke calls those present when it starts.
     /// </summary>
     public class UnityEvent
@@ -30,27 +25,6 @@ namespace UnityEngine.Events
             foreach (UnityAction listener in listeners.ToArray())
             {
                 listener();
-            }
-        }
-    }
-
-    /// <summary>
-    /// A list of one-argument listeners; Invoke calls those present when it starts.
-    /// </summary>
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> listener in listeners.ToArray())
-            {
-                listener(arg0);
             }
         }
     }

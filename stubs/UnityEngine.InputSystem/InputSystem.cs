@@ -34,11 +34,6 @@ namespace UnityEngine.InputSystem
 
             public InputActionPhase phase { get; }
 
-            public bool started
-            {
-                get { return phase == InputActionPhase.Started; }
-            }
-
             /// <summary>The value as TValue; default when the context carries none.</summary>
             public TValue ReadValue<TValue>() where TValue : struct
             {

@@ -40,7 +40,6 @@ namespace UnityEngine.UI
     /// </summary>
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 
         public virtual void Select()
@@ -67,32 +66,11 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// An on/off switch; changing isOn invokes onValueChanged with the new value.
+    /// An on/off switch.
     /// </summary>
     public class Toggle : Selectable
     {
-        /// <summary>The event a change of isOn invokes.</summary>
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        private bool on;
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return on; }
-            set
-            {
-                if (on == value)
-                {
-                    return;
-                }
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn { get; set; }
     }
 
     /// <summary>

@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float pitch { get; set; } = 1f;
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
 
         /// <summary>Stand-in readback: the clip of the last Play or PlayOneShot.</summary>

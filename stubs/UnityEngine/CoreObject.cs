@@ -140,34 +140,21 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, null)
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            bool rect = components != null && components.Contains(typeof(RectTransform));
+            bool rect = components.Contains(typeof(RectTransform));
             transform = rect ? new RectTransform() : new Transform();
             transform.gameObject = this;
             this.components.Add(transform);
             Engine.Register(this);
-            foreach (Type type in components ?? Type.EmptyTypes)
+            foreach (Type type in components)
             {
                 if (!typeof(Transform).IsAssignableFrom(type))
                 {
                     AddComponent(type);
                 }
             }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -325,11 +312,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T[] GetComponents<T>()

@@ -90,9 +90,6 @@ namespace UnityEngine
             get => extents * 2f;
             set => extents = value * 0.5f;
         }
-
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     /// <summary>A 2D rectangle from a corner position and a size (Unity's Rect).</summary>
@@ -110,8 +107,5 @@ namespace UnityEngine
         public float y { get; set; }
         public float width { get; set; }
         public float height { get; set; }
-
-        public Vector2 size => new Vector2(width, height);
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
     }
 }
